@@ -17,8 +17,6 @@ public class BuyHCElement : MonoBehaviour
         var cur = Manager.Get<ShopManager>().GetCurrencyItem("hard");
         rewardIcon.sprite = cur.sprite;
         var hcPerPurchase = Manager.Get<ModelManager>().currencySettings.GetHardCurrencyPerPurchase(productId);
-        // This overwrites the configured amount, so every product shows and grants 30.
-        hcPerPurchase = 30;
         var price = Manager.Get<HardCurrencyManager>().GetHCPrice(
             $"currency.hard.{productId}", "Unknown");
         priceText.text = price;

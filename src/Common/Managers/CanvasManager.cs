@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Common.Managers
+{
+    public class CanvasManager
+    {
+        public GameObject canvas;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Common.Managers.States.UI
+{
+    public class UIConnector : MonoBehaviour
+    {
+    }
+}

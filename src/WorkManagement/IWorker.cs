@@ -1,0 +1,8 @@
+namespace WorkManagement
+{
+    public interface IWorker<T>
+    {
+        void Init();
+        void Work(T element);
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+Scene.Build();
+string line;
+while ((line = Console.ReadLine()) != null)
+{
+    Commands.Run(line);
+}
