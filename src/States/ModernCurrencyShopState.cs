@@ -21,7 +21,7 @@ namespace States
 
         public override void FinishState()
         {
-            new BaseLayoutContent(contents, 0).Show(false);
+            contents.ForEach(c => c.SetActive(false));
         }
     }
 }

@@ -18,10 +18,13 @@ namespace Common.Managers
 
         void Update()
         {
-            timeLeft -= Time.unscaledDeltaTime;
-            if (timeLeft <= 0)
+            if (timeLeft > 0)
             {
-                text.gameObject.SetActive(false);
+                timeLeft -= Time.unscaledDeltaTime;
+                if (timeLeft <= 0)
+                {
+                    text.gameObject.SetActive(false);
+                }
             }
         }
     }
