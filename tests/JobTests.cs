@@ -117,6 +117,7 @@ public class JobTests
         Assert.True(active);
         behaviour.Update();
         Assert.False(active);
+        Assert.False(behaviour.IsActive());
         behaviour.Disable();
         behaviour.Enable();
         behaviour.Update();

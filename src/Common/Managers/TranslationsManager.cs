@@ -20,7 +20,7 @@ namespace Common.Managers
     public class TranslateText : MonoBehaviour
     {
         public string key;
-        readonly List<Func<string, string>> visitors = new List<Func<string, string>>();
+        public readonly List<Func<string, string>> visitors = new List<Func<string, string>>();
 
         void Awake()
         {

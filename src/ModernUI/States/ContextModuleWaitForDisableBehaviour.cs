@@ -10,11 +10,12 @@ namespace ModernUI.States
         public bool waitingToDisable { get; private set; }
         float timer;
         Action<bool> setActive;
+        bool active = true;
         Func<bool> shouldForceDisable;
 
         public ContextModuleWaitForDisableBehaviour(Action<bool> set, Func<bool> shouldForce)
         {
-            setActive = set;
+            setActive = enable => { active = enable; set(enable); };
             shouldForceDisable = shouldForce;
         }
 
@@ -76,7 +77,7 @@ namespace ModernUI.States
         public bool IsActive()
         {
             // Counts as active during the countdown until the timer runs out.
-            return !waitingToDisable || (timer > 0);
+            return active;
         }
     }
 }

@@ -35,8 +35,7 @@ namespace ModernUI.States
             rewardIcon.sprite = soft.sprite;
             priceIcon.sprite = hard.sprite;
             var percent = Mathf.RoundToInt(percentMulti * 100);
-            // A visitor is added on every Refresh, and each purchase refreshes, so visitors pile
-            // up; after the first, "{0}" is already replaced.
+            title.visitors.Clear();
             title.AddVisitor(t => t.Replace("{0}", percent.ToString()));
             var reward = Manager.Get<ModelManager>().currencySettings.GetRewardFor("hard", "soft", 2);
             // The price scales with the current balance, e.g. 0.5 of 37 gems rounds to 18 gems.
@@ -60,6 +59,8 @@ namespace ModernUI.States
             {
                 // For example, a rate of 2 and a price of 18 give +36 soft currency.
                 var softReward = Mathf.RoundToInt(reward*hardPrice);
+                rewardIcon.gameObject.SetActive(true);
+                priceIcon.gameObject.SetActive(true);
                 rewardText.text = $"+{softReward}";
                 priceText.text = hardPrice.ToString();
                 buyButton.interactable = true;
