@@ -56,22 +56,22 @@ namespace ModernUI.States
             // otherwise an ad is offered for the unlock.
             if(Manager.Contains<HardCurrencyManager>())
             {
-                Common.Managers.Manager.Get<Common.Managers.StateMachineManager>().PushState<UniversalPopupState>(
+                Manager.Get<StateMachineManager>().PushState<UniversalPopupState>(
                     new UniversalPopupStateStartParameter
                     {
                         prefabToSpawn = "BuyWithHCPopup",
                         configPopup = (popup) =>
                         {
                             popup.returnButton.onClick.AddListener(
-                                () => { Manager.Get<Common.Managers.StateMachineManager>().PopState(); });
+                                () => { Manager.Get<StateMachineManager>().PopState(); });
                             
                             // The displayed price and the charged price both come from
                             // GetHardPriceFor, so the label and the charge match.
                             popup.GetObject("Price").GetComponent<Text>().text =
                                 Manager.Get<ModelManager>().currencySettings.GetHardPriceFor(category).ToString();
-                            string str = Common.Managers.Manager.Get<Common.Managers.TranslationsManager>().GetText(
+                            string str = Manager.Get<TranslationsManager>().GetText(
                                 "unlock.block.category", "Do you want to unlock {0} pack").ToUpper();
-                            string packName = Common.Managers.Manager.Get<Common.Managers.TranslationsManager>()
+                            string packName = Manager.Get<TranslationsManager>()
                                 .GetText(category, category).ToUpper();
                             // Plain Replace of "{0}" instead of string.Format, so a translation
                             // without the placeholder still shows and stray braces do not throw.
@@ -88,7 +88,7 @@ namespace ModernUI.States
                                         // The unlock runs before the popup is popped, so the
                                         // unlock happens before the state changes.
                                         unlockAction();
-                                        Common.Managers.Manager.Get<Common.Managers.StateMachineManager>().PopState();
+                                        Manager.Get<StateMachineManager>().PopState();
                                     });
                                     var outOfMoney = new Action(() =>
                                     {
@@ -103,14 +103,14 @@ namespace ModernUI.States
             }
             else
             {
-                Common.Managers.Manager.Get<Common.Managers.StateMachineManager>().PushState<UniversalPopupState>(
+                Manager.Get<StateMachineManager>().PushState<UniversalPopupState>(
                     new UniversalPopupStateStartParameter
                     {
                         prefabToSpawn = "WatchAdPopup",
                         configPopup = (popup) =>
                         {
                             popup.returnButton.onClick.AddListener(
-                                () => { Manager.Get<Common.Managers.StateMachineManager>().PopState(); });
+                                () => { Manager.Get<StateMachineManager>().PopState(); });
                             
                             // The ad popup prefab names its message object "Text", not "Message"
                             // as the gem popup does.
