@@ -7,8 +7,6 @@ using UnityEngine.UI;
 
 namespace ModernUI.States
 {
-    using States;
-    
     /// <summary>
     /// Offers to exchange a fraction (percentMulti) of the player's gems for soft currency.
     /// </summary>

@@ -1,6 +1,4 @@
 using Gameplay.ModificationEntities;
-using ModernUI.States;
-using States;
 using UnityEngine;
 using UnityEngine.UI;
 
